@@ -39,8 +39,7 @@ namespace Png2Tga
             writer.Write((ushort)bitmap.Width);
             writer.Write((ushort)bitmap.Height);
             writer.Write((byte)0x20);
-            ushort bits = (ushort)8;
-            writer.Write((byte)bits);
+            writer.Write((byte)8);
 
             writer.Flush();
         }
