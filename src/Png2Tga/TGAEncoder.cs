@@ -49,11 +49,11 @@ namespace Png2Tga
             BinaryWriter writer = new BinaryWriter(stream);
 
             uint rgba;
-            for (int c = bitmap.Height - 1; c >= 0; c--)
+            for (int y = bitmap.Height - 1; y >= 0; y--)
             {
-                for (int r = 0; r < bitmap.Width; r++)
+                for (int x = 0; x < bitmap.Width; x++)
                 {
-                    rgba = (uint)bitmap.GetPixel(r, c).ToArgb();
+                    rgba = (uint)bitmap.GetPixel(x, y).ToArgb();
                     writer.Write(rgba);
                 }
             }
