@@ -48,13 +48,11 @@ namespace Png2Tga
         {
             BinaryWriter writer = new BinaryWriter(stream);
 
-            uint rgba;
             for (int y = bitmap.Height - 1; y >= 0; y--)
             {
                 for (int x = 0; x < bitmap.Width; x++)
                 {
-                    rgba = (uint)bitmap.GetPixel(x, y).ToArgb();
-                    writer.Write(rgba);
+                    writer.Write(bitmap.GetPixel(x, y).ToArgb());
                 }
             }
 
